@@ -219,7 +219,7 @@ namespace FallingThing
             }
             else
             {
-                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone);
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone, colorizer);
                 foreach (Enemy e in backgroundEnemies)
                 {
                     // Background blocks at 1.5 scale while their collision box still uses the full
@@ -236,7 +236,7 @@ namespace FallingThing
                 }
                 spriteBatch.End();
 
-                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone);
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone, colorizer);
                 foreach (Enemy e in enemies)
                 {
                     e.Draw(spriteBatch, Scale);
@@ -251,7 +251,7 @@ namespace FallingThing
                 }
                 spriteBatch.End();
 
-                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone);
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone, colorizer);
                 player.Draw(spriteBatch);
                 if (debug)
                 {

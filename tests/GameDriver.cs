@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using FallingThing;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -15,12 +18,20 @@ namespace FallingThing.Tests
     /// </summary>
     sealed class GameDriver : IDisposable
     {
+        const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
         public readonly Game1 Game = new Game1();
 
         public GameDriver()
         {
+            // Exactly one fixed 1/60 s update each frame, however long the test takes between frames.
+            Game.MaxElapsedTime = Game.TargetElapsedTime;
             Game.RunOneFrame();
         }
+
+        public Player Player { get { return Get<Player>("player"); } }
+
+        public List<Enemy> Enemies { get { return Get<List<Enemy>>("enemies"); } }
 
         public void Frames(int count)
         {
@@ -28,9 +39,22 @@ namespace FallingThing.Tests
                 Game.RunOneFrame();
         }
 
+        /// <summary>
+        /// Space from the menu, then the first play frame, with every block sent far below the
+        /// screen so that none touches the player unless a test puts it there.
+        /// </summary>
+        public void StartRun()
+        {
+            Press(Keys.Space);
+            Frames(2);
+            Release(Keys.Space);
+            foreach (Enemy e in Enemies.Concat(Get<List<Enemy>>("backgroundEnemies")))
+                e.Y = 2900;
+        }
+
         static List<Keys> HeldKeys
         {
-            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", Hidden).GetValue(null); }
         }
 
         public void Press(Keys key) { HeldKeys.Add(key); }
@@ -39,7 +63,31 @@ namespace FallingThing.Tests
 
         public T Get<T>(string field)
         {
-            return (T)typeof(Game1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+            return (T)typeof(Game1).GetField(field, Hidden).GetValue(Game);
+        }
+
+        public void Set(string field, object value)
+        {
+            typeof(Game1).GetField(field, Hidden).SetValue(Game, value);
+        }
+
+        /// <summary>The sound effects that started playing during one frame.</summary>
+        public List<SoundEffect> SoundsOfOneFrame()
+        {
+            Type pool = typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+            var playing = (List<SoundEffectInstance>)pool.GetField("_playingInstances", Hidden).GetValue(null);
+            var before = playing.ToList();
+            Frames(1);
+            return playing.Except(before)
+                .Select(i => (SoundEffect)typeof(SoundEffectInstance).GetField("_effect", Hidden).GetValue(i))
+                .ToList();
+        }
+
+        public Color PixelAt(Vector2 position)
+        {
+            var pixel = new Color[1];
+            Game.GraphicsDevice.GetBackBufferData(new Rectangle((int)position.X, (int)position.Y, 1, 1), pixel, 0, 1);
+            return pixel[0];
         }
 
         public void Dispose()
