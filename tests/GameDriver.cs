@@ -94,6 +94,10 @@ namespace FallingThing.Tests
         {
             HeldKeys.Clear();
             Game.Dispose();
+            // Disposing a game shuts OpenAL down for good; let the next game start it again, as a
+            // new process would.
+            FieldInfo audio = typeof(SoundEffect).GetField("_systemState", Hidden);
+            audio.SetValue(null, Enum.ToObject(audio.FieldType, 0));
         }
     }
 }
