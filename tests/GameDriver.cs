@@ -33,6 +33,8 @@ namespace FallingThing.Tests
 
         public List<Enemy> Enemies { get { return Get<List<Enemy>>("enemies"); } }
 
+        public List<Enemy> Background { get { return Get<List<Enemy>>("backgroundEnemies"); } }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
@@ -48,7 +50,7 @@ namespace FallingThing.Tests
             Press(Keys.Space);
             Frames(2);
             Release(Keys.Space);
-            foreach (Enemy e in Enemies.Concat(Get<List<Enemy>>("backgroundEnemies")))
+            foreach (Enemy e in Enemies.Concat(Background))
                 e.Y = 2900;
         }
 

@@ -30,7 +30,7 @@ namespace FallingThing.Tests
             {
                 driver.StartRun();
                 Enemy block = driver.Enemies[0];
-                Enemy background = driver.Get<List<Enemy>>("backgroundEnemies")[0];
+                Enemy background = driver.Background[0];
                 block.Position = new Vector2(80, 450);
                 background.Position = new Vector2(320, 450);
                 driver.Frames(1);
@@ -96,7 +96,7 @@ namespace FallingThing.Tests
             using (var driver = new GameDriver())
             {
                 driver.StartRun();
-                List<Enemy> background = driver.Get<List<Enemy>>("backgroundEnemies");
+                List<Enemy> background = driver.Background;
                 driver.Frames(1);
                 foreach (Enemy e in driver.Enemies.Concat(background))
                     Assert.Equal(2900 - e._speed, e.Position.Y);
