@@ -29,9 +29,7 @@ namespace FallingThing
         public int OffsetY
         {
             get { return _offsetY; }
-            // The setter multiplies by 8 but GetBoundingBox multiplies again, while the
-            // constructor stores the raw value; set tile rows through the constructor.
-            set { _offsetY = value * 8; }
+            set { _offsetY = value; }
         }
         protected int _width;
         public int Width
