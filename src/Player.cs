@@ -34,12 +34,12 @@ namespace FallingThing
                 X += 4;
             }
             // Wraps around the 400 pixel wide window. The left check waits until the box (half
-            // width 4 * Scale) is off screen; with Scale 6 that is X below -48.
+            // width 4 * Scale) is off screen; with Scale 6 that is X below -24.
             if (X >= 400)
             {
                 X = 0;
             }
-            if(X < (-8 * Game1.Scale)){
+            if(X < (-4 * Game1.Scale)){
                 X = 400;
             }
             if (gameTime.TotalGameTime.Milliseconds % 1 == 0) { _direction += 5; }

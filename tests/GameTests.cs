@@ -82,9 +82,9 @@ namespace FallingThing.Tests
 
                 driver.Release(Keys.Right);
                 driver.Press(Keys.Left);
-                player.X = -44;
+                player.X = -20;
                 driver.Frames(1);
-                Assert.Equal(-48, player.X);
+                Assert.Equal(-24, player.X);
                 driver.Frames(1);
                 Assert.Equal(400, player.X);
             }
