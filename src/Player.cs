@@ -59,7 +59,7 @@ namespace FallingThing
             _sprite.Colorize();
             // Drawn at Game1.Scale so the picture matches GetCollisionBox, which also uses
             // Game1.Scale.
-            spriteBatch.Draw(_sprite.Texture, new Vector2(_position.X, _position.Y), _sprite.GetBoundingBox(), _sprite.Tint, MathHelper.ToRadians(_direction), _sprite.Origin, Game1.Scale, SpriteEffects.None, 0);
+            spriteBatch.Draw(_sprite.Texture, _position, _sprite.GetBoundingBox(), _sprite.Tint, MathHelper.ToRadians(_direction), _sprite.Origin, Game1.Scale, SpriteEffects.None, 0);
         }
 
         public override void LoadContent(ContentManager content)
